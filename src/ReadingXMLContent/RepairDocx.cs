@@ -775,7 +775,7 @@ namespace ReadingXMLContent
             try
             {
                 strFileNameVal = p_strZipFileName;
-                strFileNameVal = strFileNameVal.Replace(Path.Combine(Application.StartupPath, @"temp\"), "");
+                strFileNameVal = strFileNameVal.Replace('\\', '/').Replace(Path.Combine(Application.StartupPath, @"temp\").Replace('\\', '/'), "");
                 strFileNameVal = strFileNameVal.Replace('\\', '/');
                 strFileNameVal.Trim();
             }
@@ -1110,15 +1110,16 @@ namespace ReadingXMLContent
                 string strRepairContentXml = null;
                 string strBrokenContentXml = null;
                 StreamReader objStreamReader = new StreamReader(p_strContentFilePath, System.Text.Encoding.UTF8);
-
+                strBrokenContentXml = objStreamReader.ReadToEnd();
                 objStreamReader.Close();
+                strRepairContentXml = AddClosingTags(strBrokenContentXml);
 
                 bIsCorruptFile = verifyContentXml(strRepairContentXml);
 
                 if (!bIsCorruptFile)
                 {
                     bAddNewFile = true;
-                    byte[] b = System.Text.Encoding.UTF8.GetBytes(strBrokenContentXml);
+                    byte[] b = System.Text.Encoding.UTF8.GetBytes(strRepairContentXml);
                     // FileMode.OpenOrCreate does not truncate. Writing shorter content over an
                     // existing file leaves the old tail after it.
                     FileStream fs = new FileStream(Path.Combine(Application.StartupPath, "RTF//document.xml"), FileMode.OpenOrCreate);
@@ -3115,7 +3116,7 @@ namespace ReadingXMLContent
                 objRtfFormat.underline = false;
                 objRtfFormat.italic = false;
                 objRtfFormat.bold = false;
-                Image img = Image.FromFile(p_strImagePath);
+                Image img = Image.FromFile(Path.GetFullPath(p_strImagePath));
                 iHeight = img.Height;
                 iWidth = img.Width;
                 img.Dispose();
@@ -3138,7 +3139,7 @@ namespace ReadingXMLContent
         {
             try
             {
-                Image img = Image.FromFile(p_strImagePath);
+                Image img = Image.FromFile(Path.GetFullPath(p_strImagePath));
                 string strAlignment;
                 strAlignment = null;
                 Clipboard.SetImage(img);
@@ -3195,7 +3196,7 @@ namespace ReadingXMLContent
             bool bIsCorruptImg = false;
             try
             {
-                Image img = Image.FromFile(p_strImgPath);
+                Image img = Image.FromFile(Path.GetFullPath(p_strImgPath));
                 bIsCorruptImg = false;
                 img.Dispose();
             }
@@ -3337,6 +3338,17 @@ namespace ReadingXMLContent
         #endregion
 
         #region Public Functions
+
+        /// <summary>
+        /// Repairs document.xml into RTF\document.xml, then zips the temp tree with it into a
+        /// new .docx under p_strDestPath.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void createDocxDocument(string p_strDestPath)
+        {
+            createNRecoverContentXmlFile(strContentFilePath);
+            loadRecoveredDocxFile(p_strDestPath);
+        }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void saveAsDocxFile(string destPath)
