@@ -32,21 +32,20 @@ namespace ReadingXMLContent.Tests
         }
 
         /// <summary>
-        /// A w × h picture in PNG.
+        /// The picture in PNG.
         /// </summary>
-        public static byte[] Png(int w, int h)
+        public static byte[] Png(Image picture)
         {
-            using (Bitmap bitmap = new Bitmap(w, h))
             using (MemoryStream png = new MemoryStream())
             {
-                bitmap.Save(png, ImageFormat.Png);
+                picture.Save(png, ImageFormat.Png);
                 return png.ToArray();
             }
         }
 
         /// <summary>
-        /// Writes the parts into a new .docx and returns its path: text parts deflated, byte parts
-        /// stored uncompressed.
+        /// Writes the parts into a new .docx and returns its path: text parts and pictures (in PNG)
+        /// deflated, as Word writes them, byte parts stored uncompressed.
         /// </summary>
         public static string Write(params (string Name, object Content)[] parts)
         {
@@ -55,7 +54,7 @@ namespace ReadingXMLContent.Tests
             {
                 foreach ((string Name, object Content) part in parts)
                 {
-                    byte[] data = part.Content as byte[] ?? Encoding.UTF8.GetBytes((string)part.Content);
+                    byte[] data = part.Content is Image picture ? Png(picture) : part.Content as byte[] ?? Encoding.UTF8.GetBytes((string)part.Content);
                     ZipEntry entry = new ZipEntry(part.Name);
                     if (part.Content is byte[])
                     {

@@ -112,7 +112,7 @@ namespace ReadingXMLContent.Tests
         {
             string docx = Docx.Write(
                 ("[Content_Types].xml", Docx.ContentTypes("/word/document.xml")), ("word/document.xml", Text),
-                ("word/_rels/document.xml.rels", Docx.ImageRels), ("word/media/image1.png", Docx.Png(8, 6)));
+                ("word/_rels/document.xml.rels", Docx.ImageRels), ("word/media/image1.png", new System.Drawing.Bitmap(8, 6)));
             string folder = NewFolder();
             MainForm form = RepairInFullVersion(docx);
 

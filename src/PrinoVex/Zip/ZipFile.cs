@@ -60,7 +60,9 @@ namespace PrinoVex.Zip
 						inBufferLength = fileEntry.CentralHeader.CompressedSize;
 					}
 
-					uncompress(outBuffer, ref outBufferLength, fileEntry.FileData, inBufferLength);
+					//A whole inflate is handed back as it is; only the output of damaged data is cut after its last '>'
+					if (uncompress(outBuffer, ref outBufferLength, fileEntry.FileData, inBufferLength) == 0)
+						return outBuffer;
 
 					for (int iCount = outBufferLength - 1; iCount > 0; iCount--)
 					{
@@ -71,6 +73,7 @@ namespace PrinoVex.Zip
 				}
 				catch (Exception ex)
 				{
+					outBuffer = null;
 					m_objLogFile.Error("ZipHelper class GetFileContents()" + ex.Message);
 					m_objLogFile.Error(ex.StackTrace);
 				}
@@ -539,27 +542,48 @@ namespace PrinoVex.Zip
 			BinaryWriter zipFileWriter = null;
 			BinaryReader zipFileReader = null;
 
-			ZipFileEntry fileEntry = null;
+			ArrayList fileEntries = null;
 
 			try
 			{
 				_zipFile = new FileStream(this.FileName, FileMode.Open);
 				zipFileWriter = new BinaryWriter(new FileStream(destFileName, FileMode.Create));
 
-				fileEntry = readLocalHeaderFilesAndWrite(_zipFile, zipFileReader, zipFileWriter);
+				fileEntries = readLocalHeaderFilesAndWrite(_zipFile, zipFileReader, zipFileWriter);
 
-				readAndWriteCentralHeader(zipFileWriter, fileEntry);
+				//Each local entry was copied whole: header, name, extra field and data
+				int offSet = 0;
+				foreach (ZipFileEntry fileEntry in fileEntries)
+				{
+					readAndWriteCentralHeader(zipFileWriter, fileEntry, offSet);
+					offSet += 30 + fileEntry.Header.FileNameLength + fileEntry.Header.ExtraFieldLength + fileEntry.Header.CompressedSize;
+				}
+
+				//End of central directory record
+				int centralSize = (int)zipFileWriter.BaseStream.Position - offSet;
+				zipFileWriter.Write(0x06054b50);
+				zipFileWriter.Write((short)0);
+				zipFileWriter.Write((short)0);
+				zipFileWriter.Write((short)fileEntries.Count);
+				zipFileWriter.Write((short)fileEntries.Count);
+				zipFileWriter.Write(centralSize);
+				zipFileWriter.Write(offSet);
+				zipFileWriter.Write((short)0);
 
 				zipFileWriter.BaseStream.Close();
 				_zipFile.Close();
 			}
 			catch (Exception ex)
 			{
+				if (zipFileWriter != null)
+					zipFileWriter.BaseStream.Close();
+				if (_zipFile != null)
+					_zipFile.Close();
 				throw ex;
 			}
 		}
 
-		private void readAndWriteCentralHeader(BinaryWriter zipWriter, ZipFileEntry fileEntry)
+		private void readAndWriteCentralHeader(BinaryWriter zipWriter, ZipFileEntry fileEntry, int offSetLocalHeader)
 		{
 			zipWriter.Write(0x02014b50);
 			zipWriter.Write(fileEntry.Header.Version);
@@ -572,20 +596,28 @@ namespace PrinoVex.Zip
 			zipWriter.Write(fileEntry.Header.CompressedSize);
 			zipWriter.Write(fileEntry.Header.UncompressedSize);
 			zipWriter.Write(fileEntry.Header.FileNameLength);
-			zipWriter.Write(fileEntry.Header.ExtraFieldLength);
-			zipWriter.Write(fileEntry.Header.ExtraFieldLength);
+			//No extra field or comment, start disk and attributes 0, then where the local header starts and the name
+			zipWriter.Write((short)0);
+			zipWriter.Write((short)0);
+			zipWriter.Write((short)0);
+			zipWriter.Write((short)0);
 			zipWriter.Write(0);
-			zipWriter.Write(0);
-			zipWriter.Write(0);
-			zipWriter.Write(0);
-			zipWriter.Write(fileEntry.FileName);
+			zipWriter.Write(offSetLocalHeader);
+			zipWriter.Write(Encoding.UTF8.GetBytes(fileEntry.FileName));
 		}
 
-		private ZipFileEntry readLocalHeaderFilesAndWrite(FileStream zipFile, BinaryReader zipFileReader, BinaryWriter zipWriter)
+		private ArrayList readLocalHeaderFilesAndWrite(FileStream zipFile, BinaryReader zipFileReader, BinaryWriter zipWriter)
 		{
+			ArrayList fileEntries = new ArrayList();
 			ZipFileEntry fileEntry = null;
-			fileEntry = readZipFileEntryAndWrite(zipFile, zipFileReader, zipWriter);
-			return fileEntry;
+			while (zipFile.Position < zipFile.Length)
+			{
+				fileEntry = readZipFileEntryAndWrite(zipFile, zipFileReader, zipWriter);
+				if (fileEntry == null)
+					break;
+				fileEntries.Add(fileEntry);
+			}
+			return fileEntries;
 		}
 
 		private ZipFileEntry readZipFileEntryAndWrite(FileStream zipFile, BinaryReader zipFileReader, BinaryWriter zipWriter)
@@ -606,6 +638,7 @@ namespace PrinoVex.Zip
 				initZipLocalHeaderAndWrite(zipEntry, zipFileReader, zipWriter, out compressSize, out  filenamelength);
 
 				initZipFileNameAndWrite(zipEntry, filenamelength, zipFileReader, zipWriter);
+				zipWriter.Write(zipFileReader.ReadBytes(zipEntry.Header.ExtraFieldLength));
 
 				initZipDataAndWrite(zipEntry, zipFileReader, zipWriter, compressSize);
 
@@ -651,6 +684,8 @@ namespace PrinoVex.Zip
 		{
 			int curpos = 0;
 			int size = 1024 * 1024; //1MB
+			if (size > compressSize)
+				size = compressSize;
 			try
 			{
 				while (curpos < compressSize)
