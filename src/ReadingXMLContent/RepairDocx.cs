@@ -58,6 +58,7 @@ namespace ReadingXMLContent
 
         ZipOutputStream zOutputStrm;
         XmlTextWriter objManifestWriter;
+        ArrayList alManifestExtensions;
 
         private SaveProgressForm m_objSavePrgFrm;
         /// <summary>
@@ -341,6 +342,7 @@ namespace ReadingXMLContent
                 objManifestWriter.WriteAttributeString("ContentType", "application/xml");
                 objManifestWriter.WriteEndElement();
 
+                alManifestExtensions = new ArrayList();
                 DirectoryInfo obj_TempDirInfo = new DirectoryInfo(tempFilePath);
                 writeContentTypesXml(obj_TempDirInfo);
 
@@ -352,8 +354,8 @@ namespace ReadingXMLContent
             }
         }
         /// <summary>
-        /// Walks the extracted tree depth first. Image files each get a Default entry keyed on
-        /// their extension. Other files get an Override whose PartName is the path relative to
+        /// Walks the extracted tree depth first. Image files get one Default entry for each
+        /// extension. Other files get an Override whose PartName is the path relative to
         /// temp. Folders named "_rels" are skipped because relationship parts are already covered
         /// by the "rels" Default.
         /// </summary>
@@ -366,15 +368,20 @@ namespace ReadingXMLContent
                 foreach (FileInfo fileInfo in objDir.GetFiles())
                 {
                     // The image test looks for the text anywhere in the name, so "png" inside a
-                    // longer name also counts. The same extension can produce more than one
-                    // Default entry when several images share it.
-                    if (fileInfo.Name.Contains("gif") || fileInfo.Name.Contains("jpeg") || fileInfo.Name.Contains("bmp") || fileInfo.Name.Contains("png"))
+                    // longer name also counts. An extension that already has its Default entry
+                    // gets no second one.
+                    if (fileInfo.Name.Contains("gif") || fileInfo.Name.Contains("jpeg") || fileInfo.Name.Contains("jpg") || fileInfo.Name.Contains("emf") || fileInfo.Name.Contains("bmp") || fileInfo.Name.Contains("png"))
                     {
                         string strExtenion = null;
                         strExtenion = getExtensionValue(fileInfo.FullName);
+                        if (alManifestExtensions.Contains(strExtenion))
+                        {
+                            continue;
+                        }
+                        alManifestExtensions.Add(strExtenion);
                         objManifestWriter.WriteStartElement("Default");
                         objManifestWriter.WriteAttributeString("Extension", strExtenion);
-                        objManifestWriter.WriteAttributeString("ContentType", "image/" + strExtenion);
+                        objManifestWriter.WriteAttributeString("ContentType", "image/" + (strExtenion == "jpg" ? "jpeg" : strExtenion == "emf" ? "x-emf" : strExtenion));
                         objManifestWriter.WriteEndElement();
                     }
                     else
@@ -388,10 +395,10 @@ namespace ReadingXMLContent
                             strAllignContent = getFileEntry(fileInfo.FullName);
                             objManifestWriter.WriteStartElement("Override");
                             objManifestWriter.WriteAttributeString("PartName", strAllignContent);
-                            // These are substring tests, not exact matches, and they are not
-                            // exclusive. "webSettings.xml" also contains "settings.xml", so that
-                            // part gets two ContentType attributes written. A part that matches
-                            // none of them gets an Override with no ContentType.
+                            // These are case-sensitive substring tests, not exact matches.
+                            // "webSettings.xml" does not contain "settings.xml", as its 'S' is upper
+                            // case. A part that matches none of them gets an Override with no
+                            // ContentType.
                             if (strAllignContent.Contains("document.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml");
@@ -440,6 +447,14 @@ namespace ReadingXMLContent
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.customXmlProperties+xml");
                             }
+                            if (strAllignContent.Contains("header"))
+                            {
+                                objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.header+xml");
+                            }
+                            if (strAllignContent.Contains("footer"))
+                            {
+                                objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.footer+xml");
+                            }
                             
                             objManifestWriter.WriteEndElement();
                         }
@@ -461,9 +476,8 @@ namespace ReadingXMLContent
         }
 
         /// <summary>
-        /// Returns the text between the first and second '.' of the whole path. Example:
-        /// "C:\tool\temp\word\media\image1.png" gives "png". A dot earlier in the path moves the
-        /// result, so "C:\my.tool\..." gives "tool\temp\word\media\image1". With no dot, index 1 is
+        /// Returns the file's extension without its dot. Example:
+        /// "C:\my.tool\temp\word\media\image1.png" gives "png". With no extension, Substring(1) is
         /// out of range, a message box is shown, and null is returned.
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -472,8 +486,7 @@ namespace ReadingXMLContent
             string strExtenstion = null;
             try
             {
-                string[] strFileExtension = p_strPathVal.Split('.');
-                strExtenstion = strFileExtension[1];
+                strExtenstion = Path.GetExtension(p_strPathVal).Substring(1);
             }
             catch (Exception ex)
             {
@@ -1211,6 +1224,7 @@ namespace ReadingXMLContent
                     try
                     {
                         string strWord_relsText = objReader.ReadToEnd();
+                        objReader.Close();
                         string strDestFile = GetTargetFileFrmRels(strWord_relsText, p_strId);
                         if (strDestFile != string.Empty)
                         {
@@ -1219,6 +1233,7 @@ namespace ReadingXMLContent
                             {
                                 StreamReader objrdr = new StreamReader(strDestFilePath, System.Text.Encoding.UTF8);
                                 string strData = objrdr.ReadToEnd();
+                                objrdr.Close();
                                 StringReader objStrRdr = new StringReader(strData);
                                 System.Xml.XmlTextReader xmltxtRdr = new XmlTextReader(objStrRdr);
                                 (p_objDoc.Content.Application.ActiveWindow.ActivePane.View).SeekView = Microsoft.Office.Interop.Word.WdSeekView.wdSeekCurrentPageHeader;
@@ -1257,7 +1272,7 @@ namespace ReadingXMLContent
                                                 if (xmltxtRdr.HasAttributes)
                                                 {
                                                     string strVal = xmltxtRdr.GetAttribute("w:val");
-                                                    (p_objDoc.Content.Application.Selection.Font).Underline = Microsoft.Office.Interop.Word.WdUnderline.wdUnderlineSingle;
+                                                    (p_objDoc.Content.Application.Selection.Font).Underline = strVal == "none" ? Microsoft.Office.Interop.Word.WdUnderline.wdUnderlineNone : Microsoft.Office.Interop.Word.WdUnderline.wdUnderlineSingle;
                                                 }
                                             }
                                             if (xmltxtRdr.Name == "w:rFonts")
@@ -2302,10 +2317,9 @@ namespace ReadingXMLContent
                         {
                             objMainForm.Invoke(new AppendWhiteSpace(appendWhiteSpace));
                         }
-                        // This block runs for text nodes and w:t only. The text:p, text:h and
-                        // draw:image tests inside it can only match when the reader is positioned
-                        // on such an element with a value.
-                        if (xmltxtRdr.Name == "w:t" || type == System.Xml.XmlNodeType.Text)
+                        // As in createRTFDocument1, the paragraph, span and frame elements bring
+                        // their style names and images, and the text nodes their values.
+                        if (xmltxtRdr.Name == "w:t" || xmltxtRdr.Name == "text:p" || xmltxtRdr.Name == "text:h" || xmltxtRdr.Name == "text:span" || xmltxtRdr.Name == "draw:frame" || xmltxtRdr.Name == "draw:image" || type == System.Xml.XmlNodeType.Text)
                         {
                             if (xmltxtRdr.Name == "text:p" && xmltxtRdr.IsEmptyElement)
                             {
@@ -3023,7 +3037,7 @@ namespace ReadingXMLContent
                 else
                 {
                     p_strFontSize = p_strFontSize.Replace("pt", "");
-                    fFontSize = float.Parse(p_strFontSize);
+                    fFontSize = float.Parse(p_strFontSize, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 if (p_strTextAlign == null)
                 {
@@ -3209,8 +3223,9 @@ namespace ReadingXMLContent
 
         /// <summary>
         /// Applies alignment, bullets and one font-style combination, then inserts the text.
-        /// Alignment is case-sensitive: "center" lower case, "Right" and "Left" capitalised, so
-        /// values such as "both" leave the current alignment. Only p_strListType "ListParagraph"
+        /// Alignment takes "center" and "left" as the document writes them, and the "Left" default.
+        /// "Right" is matched capitalised only, so "right" and values such as "both" leave the
+        /// current alignment. Only p_strListType "ListParagraph"
         /// turns bullets on. Combinations not covered by a branch insert nothing.
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -3226,7 +3241,7 @@ namespace ReadingXMLContent
                 {
                     objMainForm.rtxtContentXml.SelectionAlignment = HorizontalAlignment.Right;
                 }
-                if (p_strTextAlign == "Left")
+                if (p_strTextAlign == "Left" || p_strTextAlign == "left")
                 {
                     objMainForm.rtxtContentXml.SelectionAlignment = HorizontalAlignment.Left;
                 }
@@ -3289,8 +3304,7 @@ namespace ReadingXMLContent
         /// <summary>
         /// Sets font and size, truncating the size to whole points (10.5 becomes 10), then the
         /// style flags, then writes the text. The flags live on the shared objRtfFormat and are
-        /// only cleared by the "regular" branch. A bold or italic run can therefore carry over into
-        /// the next run that falls into a branch that does not reset them.
+        /// cleared first, so no run's style carries over into the next.
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void addTextToRtf(string p_strTextData, float p_fFontSize, string p_strFontName, string p_strFontWeight, string p_strFontStyle, string p_strTextAlign, string p_strListType)
@@ -3299,6 +3313,9 @@ namespace ReadingXMLContent
             {
                 objRtfFormat.font = p_strFontName;
                 objRtfFormat.size = (int)p_fFontSize;
+                objRtfFormat.bold = false;
+                objRtfFormat.italic = false;
+                objRtfFormat.underline = false;
                 if (p_strFontWeight == "bold" && p_strFontStyle == "regular")
                 {
                     objRtfFormat.bold = true;

@@ -57,6 +57,7 @@ namespace Microsoft.Office.Interop.Word
 
     public enum WdUnderline
     {
+        wdUnderlineNone,
         wdUnderlineSingle
     }
 

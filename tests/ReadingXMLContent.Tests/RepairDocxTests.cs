@@ -34,9 +34,11 @@ namespace ReadingXMLContent.Tests
         [InlineData("<Types")]
         public void ContentTypesMissingOrUnreadableIsRebuiltFromTheUnpackedParts(string contentTypes)
         {
+            byte[] picture = { 1, 2, 3 };
+            (string, object)[] parts = { ("word/document.xml", Text), ("word/header1.xml", Text), ("word/media/image1.png", picture), ("word/media/image2.png", picture), ("word/media/image3.jpg", picture) };
             string docx = contentTypes == null
-                ? Docx.Write(("word/document.xml", Text))
-                : Docx.Write(("[Content_Types].xml", contentTypes), ("word/document.xml", Text));
+                ? Docx.Write(parts)
+                : Docx.Write(parts.Prepend(("[Content_Types].xml", contentTypes)).ToArray());
             MainForm form = RepairInFullVersion(docx);
 
             XmlDocument types = new XmlDocument();
@@ -45,6 +47,12 @@ namespace ReadingXMLContent.Tests
             ns.AddNamespace("t", "http://schemas.openxmlformats.org/package/2006/content-types");
             XmlElement part = (XmlElement)types.SelectSingleNode("//t:Override[@PartName='/word/document.xml']", ns);
             Assert.Equal("application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml", part.GetAttribute("ContentType"));
+            XmlElement header = (XmlElement)types.SelectSingleNode("//t:Override[@PartName='/word/header1.xml']", ns);
+            Assert.Equal("application/vnd.openxmlformats-officedocument.wordprocessingml.header+xml", header.GetAttribute("ContentType"));
+            // One Default for each picture extension, and none of them an Override.
+            Assert.Equal(new[] { "jpg image/jpeg", "png image/png" }, types.SelectNodes("//t:Default[@Extension!='rels' and @Extension!='xml']", ns)
+                .Cast<XmlElement>().Select(type => type.GetAttribute("Extension") + " " + type.GetAttribute("ContentType")).OrderBy(type => type));
+            Assert.Null(types.SelectSingleNode("//t:Override[contains(@PartName, 'media')]", ns));
         }
 
         [Fact]
