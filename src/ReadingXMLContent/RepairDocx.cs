@@ -3225,8 +3225,8 @@ namespace ReadingXMLContent
         /// Applies alignment, bullets and one font-style combination, then inserts the text.
         /// Alignment takes "center" and "left" as the document writes them, and the "Left" default.
         /// "Right" is matched capitalised only, so "right" and values such as "both" leave the
-        /// current alignment. Only p_strListType "ListParagraph"
-        /// turns bullets on. Combinations not covered by a branch insert nothing.
+        /// current alignment. Only p_strListType "ListParagraph" turns bullets on. Combinations
+        /// not covered by a branch insert nothing.
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void setFontStyleForText(string p_strTextData, float p_fFontSize, string p_strFontName, string p_strFontWeight, string p_strFontStyle, string p_strTextAlign, string p_strListType)

@@ -34,7 +34,7 @@ namespace ReadingXMLContent.Tests
         /// <summary>
         /// The picture in PNG.
         /// </summary>
-        public static byte[] Png(Image picture)
+        private static byte[] Png(Image picture)
         {
             using (MemoryStream png = new MemoryStream())
             {
