@@ -24,14 +24,12 @@ namespace ReadingXMLContent {
         /// <summary>
         /// Initializes a new instance of the <see cref="Messages"/> class.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Messages() {
         }
         
         /// <summary>
         /// Initializes the <see cref="Messages"/> class.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static Messages() {
             WORD_NOT_INSTALLED_ALERT = "Please install Word 2007 or higher to save as Docx.";
             ANOTHER_INSTANCE_RUNNING_ALERT = "Another instance of the application is running.";

@@ -15,7 +15,6 @@ namespace ReadingXMLContent
 		/// <summary>
 		/// The main entry point for the application.
 		/// </summary>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[STAThread]
 		static void Main()
 		{
@@ -39,7 +38,6 @@ namespace ReadingXMLContent
 		/// CheckIfAppRunning
 		/// </summary>
 		/// <returns>boolean</returns>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static bool CheckIfAppRunning()
 		{
 			try

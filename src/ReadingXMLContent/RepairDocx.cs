@@ -81,7 +81,6 @@ namespace ReadingXMLContent
 
         #region user defined functions
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public RepairDocx()
         {
             this.strRecoverdFileName = "";
@@ -97,7 +96,6 @@ namespace ReadingXMLContent
             this.m_objSavePrgFrm = new SaveProgressForm();
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void StopSaving()
         {
 
@@ -105,7 +103,6 @@ namespace ReadingXMLContent
 
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public RepairDocx(MainForm p_objMainForm, ProgressReport p_objProgressReport, bool p_IsDemoVersion)
         {
             this.strRecoverdFileName = "";
@@ -132,7 +129,6 @@ namespace ReadingXMLContent
 
 
         #region Zip Folder
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void loadDocxFile(string p_docxFilePath)
         {
 
@@ -319,7 +315,6 @@ namespace ReadingXMLContent
         /// file, added by writeContentTypesXml. The writer is a field because the recursive helper
         /// appends to it.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void createContent_TypesXmlFile()
         {
 
@@ -359,7 +354,6 @@ namespace ReadingXMLContent
         /// temp. Folders named "_rels" are skipped because relationship parts are already covered
         /// by the "rels" Default.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void writeContentTypesXml(DirectoryInfo objDir)
         {
             try
@@ -480,7 +474,6 @@ namespace ReadingXMLContent
         /// "C:\my.tool\temp\word\media\image1.png" gives "png". With no extension, Substring(1) is
         /// out of range, a message box is shown, and null is returned.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getExtensionValue(string p_strPathVal)
         {
             string strExtenstion = null;
@@ -513,7 +506,6 @@ namespace ReadingXMLContent
         /// "Thumbnails" ends with an empty type, even "Configurations2/" itself. A path matching
         /// none of the tests returns null.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getMediaTypeValue(string p_strFullPathVal)
         {
             string m_strMediaTypeVal = null;
@@ -547,7 +539,6 @@ namespace ReadingXMLContent
         /// <summary>
         /// True when the file cannot be read as an XPathDocument. A missing file counts as corrupt.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool loadXmlDoc(string strFilePath)
         {
             bool bIsCorruptXml = false;
@@ -567,7 +558,6 @@ namespace ReadingXMLContent
         /// Only clears the preview box on the UI thread. The text itself is shown later by
         /// DisplayTextInRichTxtBox.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readContentXmlFile(string p_strContentFilePath)
         {
 
@@ -584,7 +574,6 @@ namespace ReadingXMLContent
         /// Deletes files recursively but leaves every folder in place, so the tree structure
         /// survives.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void EmptyFolder(DirectoryInfo objDirInfo)
         {
             try
@@ -603,7 +592,6 @@ namespace ReadingXMLContent
                 m_objLogFile.Error("RecoverOdt class EmptyFolder() : " + ex.Message);
             }
         }
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool searchCorruptFolder(DirectoryInfo directoryInfo, string p_strFileToSearch)
         {
             bool isfileFound = false;
@@ -631,7 +619,6 @@ namespace ReadingXMLContent
         /// with the placeholder and counted. Returns whether a file with that name was present.
         /// Pictures is created first so the later placeholder copy has a folder to write into.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool searchForImages(DirectoryInfo p_objTempDir, string p_strImgToSearch)
         {
             bool bIsImgFound = false;
@@ -674,7 +661,6 @@ namespace ReadingXMLContent
 
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool searchForSubFolders(DirectoryInfo p_objTempDir, string p_strFolderName)
         {
             bool isFolderExists = false;
@@ -700,7 +686,6 @@ namespace ReadingXMLContent
         /// Copies one sample file into the temp root only. CopyTo without overwrite throws if the
         /// file already exists, and the exception is logged.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void copyFromSampleFiles(DirectoryInfo p_objSampleDir, string p_strFileToCopy)
         {
             try
@@ -720,7 +705,6 @@ namespace ReadingXMLContent
             }
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void copyFromSampleFolder(DirectoryInfo p_objSampleDir, string p_strFolderName)
         {
             try
@@ -744,7 +728,6 @@ namespace ReadingXMLContent
         /// Recursive copy of a folder tree. File.Copy without overwrite means an existing
         /// destination file throws, which aborts the remaining copies at that level and below.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void copyFolder(string p_strSamplePath, string p_strTempPath)
         {
             try
@@ -781,7 +764,6 @@ namespace ReadingXMLContent
         /// "word/document.xml". The removal is a plain text replace, so the same text anywhere else
         /// in the path would be removed too.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getZipFileEntry(string p_strZipFileName)
         {
             string strFileNameVal = null;
@@ -803,7 +785,6 @@ namespace ReadingXMLContent
         /// turning '\' into '/'. The leading '/' is kept. Compare getZipFileEntry, which also
         /// removes the separator.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getFileEntry(string p_strFileName)
         {
             string strFileNameVal = null;
@@ -825,7 +806,6 @@ namespace ReadingXMLContent
         /// objUserState. A missing attribute converts to 0. Any read failure leaves the earlier
         /// counts in place.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readMetaXmlFile(string p_strMetaFilePath)
         {
             try
@@ -856,7 +836,6 @@ namespace ReadingXMLContent
         /// the "Sample DocxFiles" folder under the same relative path. Parts that already exist are
         /// never overwritten, and parts with no sample copy stay missing.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readContent_TypesXml(string p_strContentTypesXmlPath)
         {
             try
@@ -947,7 +926,6 @@ namespace ReadingXMLContent
         /// missing, or that fails to load as an image, is then overwritten with the placeholder,
         /// and iMissingImageCnt is counted up.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readWord_relsXmlFile(string p_strWord_relsPath)
         {
             try
@@ -1028,7 +1006,6 @@ namespace ReadingXMLContent
         /// entries are replaced with the placeholder under Pictures. The Configurations2 and
         /// Thumbnails folders are copied whole when absent.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readManifestXmlFile(string p_strManifestFilePath)
         {
             try
@@ -1113,7 +1090,6 @@ namespace ReadingXMLContent
         /// temp. When it does not parse, bIsCorruptData is set and the text is kept in
         /// strRepairedXml for the salvage readers.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void createNRecoverContentXmlFile(string p_strContentFilePath)
         {
 
@@ -1159,7 +1135,6 @@ namespace ReadingXMLContent
         /// non-ASCII character becomes '?' before parsing. The check is about structure, not
         /// content.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool verifyContentXml(string p_strContentXml)
         {
 
@@ -1184,7 +1159,6 @@ namespace ReadingXMLContent
         /// True when the file cannot be loaded as XML, including when it is missing. A null
         /// resolver means no external DTD or entity is fetched while loading.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool IsCorruptXml(string p_strManifestFilePath)
         {
             bool bIsXmlCorrupt = false;
@@ -1212,7 +1186,6 @@ namespace ReadingXMLContent
         /// header first and back to the main document afterwards. If the inner catch runs, the
         /// switch back still happens because it follows the catch.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ReadHeaderFileForDocx(Microsoft.Office.Interop.Word.Application p_objWordApp, Microsoft.Office.Interop.Word.Document p_objDoc, string p_strId)
         {
             try
@@ -1322,7 +1295,6 @@ namespace ReadingXMLContent
         /// none matches or the text fails to parse. The caller relies on the empty string to skip
         /// the header.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string GetTargetFileFrmRels(string p_strRelsText, string p_strId)
         {
             string strRetTargetFile = string.Empty;
@@ -1355,7 +1327,6 @@ namespace ReadingXMLContent
         /// Maps a style id from w:pStyle to a built-in Word style. Any unknown id, and null, falls
         /// back to Normal.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private object GetStyle(string p_strStyle)
         {
             string temp1;
@@ -1456,7 +1427,6 @@ namespace ReadingXMLContent
         /// not overwrite, so the first name that already exists throws and the remaining images are
         /// skipped.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SaveImagesToDestination(string p_strDest)
         {
             try
@@ -1493,7 +1463,6 @@ namespace ReadingXMLContent
         /// are built from DateTime.Now passed through validateFileName. The images are copied out
         /// afterwards even if zipping failed, because that call sits outside the try.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void loadRecoveredDocxFile(string p_strDestnPath)
         {
             try
@@ -1531,7 +1500,6 @@ namespace ReadingXMLContent
         /// Adds every file under directoryInfo to the open zip stream, recursing into subfolders.
         /// Entry names are relative to temp, so the archive mirrors the unpacked package.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void zipRecoveredFile(DirectoryInfo directoryInfo)
         {
 
@@ -1605,7 +1573,6 @@ namespace ReadingXMLContent
         /// Returns the text after the last '\'. With no '\', LastIndexOf gives -1 and the whole
         /// string is returned.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string splitFileName(string p_strSourceFilePath)
         {
             string strFileName = "";
@@ -1630,7 +1597,6 @@ namespace ReadingXMLContent
         /// The XML declaration is never pushed. The result is returned even when an exception stops
         /// the scan part way.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string AddClosingTags(string xmlDataToreplace)
         {
             try
@@ -1727,7 +1693,6 @@ namespace ReadingXMLContent
         /// with default formatting. "&lt;/w:p&gt;" starts a new line. The scan stops at the first
         /// "&lt;w:lastRenderedPageBreak/&gt;", so only the first page is shown.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void salvageRecovery()
         {
             try
@@ -1804,7 +1769,6 @@ namespace ReadingXMLContent
         /// Appends every text node under node to the rich text box, each tab-indented and followed
         /// by a blank line. This touches the control directly, so it must run on the UI thread.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void PopulateInputs(XmlNode node)
         {
             if (node.Name == "#text")
@@ -1825,7 +1789,6 @@ namespace ReadingXMLContent
         /// property is reset to "" at each start, so a style never inherits values from the
         /// previous one.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void addFontProperties(string strVerifiedXml)
         {
             try
@@ -1970,7 +1933,6 @@ namespace ReadingXMLContent
         /// check of ac lets the preview end quietly once all StopDisplayInRTB handlers are removed.
         /// All UI changes go through Invoke because this runs on the worker.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DisplayTextInRichTxtBox()
         {
             try
@@ -2206,7 +2168,6 @@ namespace ReadingXMLContent
         /// Returns the media target for a relationship id, or null when the id is absent or the map
         /// has not been built yet.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string getImageNameFrmImageList(string p_strRId)
         {
             string strImgName = null;
@@ -2228,7 +2189,6 @@ namespace ReadingXMLContent
         /// Returns the part after the first '.', with "jpg" mapped to "jpeg" and "bmp" mapped to
         /// "png". Example: "image1.jpg" gives "jpeg". For "a.b.png" the result is "b".
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string splitImageName(string p_strImageName)
         {
             string m_strImageName = null;
@@ -2257,7 +2217,6 @@ namespace ReadingXMLContent
         /// from objHashStyleFont, which addFontProperties must fill first. The first
         /// text:soft-page-break stops the preview.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DisplayTextInRichTxtBox1()
         {
             try
@@ -2465,7 +2424,6 @@ namespace ReadingXMLContent
         /// polled throughout: when set, the document and reader are closed, the flag is cleared so
         /// the next save starts fresh, and the method returns.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void createRTFDocument(string strRTFPathToSave)
         {
             try
@@ -2765,7 +2723,6 @@ namespace ReadingXMLContent
         /// salvageRecovery but writes to objRtfDoc, which must already be open. There is no
         /// page-break cut-off here, so the whole string is processed.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void insertSalvageInRtf()
         {
             try
@@ -2832,7 +2789,6 @@ namespace ReadingXMLContent
         /// straight into strRTFPathToSave, with no timestamped subfolder, and uses the default
         /// encoding of RtfDocument.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void createRTFDocument1(string strRTFPathToSave)
         {
             try
@@ -3022,7 +2978,6 @@ namespace ReadingXMLContent
         /// true. A trailing "pt" is removed before parsing, so "12pt" and "12" both give 12. A size
         /// that still fails float.Parse drops that piece of text.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void initializeDefaultFontValues(bool p_bIsRTFDoc, string p_strTxtValue, string p_strFontSize, string p_strFontName, string p_strFontWeight, string p_strFontStyle, string p_strTextAlign, string p_strUnderline, string p_strListType)
         {
             try
@@ -3077,7 +3032,6 @@ namespace ReadingXMLContent
         /// Appends text in Arial 10 regular with no bullet. The text is set as the selection and
         /// then appended again from SelectedText, followed by a new line.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void addDefaultFontToRTB(string p_strTextVal)
         {
             try
@@ -3094,7 +3048,6 @@ namespace ReadingXMLContent
             }
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void addDefaultFontToRTF(string p_strTextVal)
         {
             try
@@ -3117,7 +3070,6 @@ namespace ReadingXMLContent
         /// Adds an image to the RTF at its pixel size, followed by a new line. The image is loaded
         /// only to read its size and is disposed at once, so the file is not kept locked.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void addImageToRtfFile(string p_strImagePath)
         {
             try
@@ -3148,7 +3100,6 @@ namespace ReadingXMLContent
         /// whatever the clipboard held and needs the UI thread, which is why callers go through
         /// Invoke. strAlignment is always null here, so the image is always left-aligned.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void addImageToRichTextBox(string p_strImgStyle, string p_strImagePath)
         {
             try
@@ -3184,7 +3135,6 @@ namespace ReadingXMLContent
             }
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void addEndOfFirstPageToRTB()
         {
             try
@@ -3204,7 +3154,6 @@ namespace ReadingXMLContent
         /// True when the file cannot be loaded as an image, including when it is missing. The image
         /// is disposed right away so the file can be overwritten with the placeholder afterwards.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool verifyCorruptImage(string p_strImgPath)
         {
             bool bIsCorruptImg = false;
@@ -3228,7 +3177,6 @@ namespace ReadingXMLContent
         /// current alignment. Only p_strListType "ListParagraph" turns bullets on. Combinations
         /// not covered by a branch insert nothing.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void setFontStyleForText(string p_strTextData, float p_fFontSize, string p_strFontName, string p_strFontWeight, string p_strFontStyle, string p_strTextAlign, string p_strListType)
         {
             try
@@ -3306,7 +3254,6 @@ namespace ReadingXMLContent
         /// style flags, then writes the text. The flags live on the shared objRtfFormat and are
         /// cleared first, so no run's style carries over into the next.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void addTextToRtf(string p_strTextData, float p_fFontSize, string p_strFontName, string p_strFontWeight, string p_strFontStyle, string p_strTextAlign, string p_strListType)
         {
             try
@@ -3360,14 +3307,12 @@ namespace ReadingXMLContent
         /// Repairs document.xml into RTF\document.xml, then zips the temp tree with it into a
         /// new .docx under p_strDestPath.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void createDocxDocument(string p_strDestPath)
         {
             createNRecoverContentXmlFile(strContentFilePath);
             loadRecoveredDocxFile(p_strDestPath);
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void saveAsDocxFile(string destPath)
         {
             try
@@ -3386,7 +3331,6 @@ namespace ReadingXMLContent
         /// name. It depends on strRecoveredRtfPath and strRecoveredRtfName having been set by that
         /// call.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void saveAsRtfFile(string destPath)
         {
             try
@@ -3403,7 +3347,6 @@ namespace ReadingXMLContent
         /// Makes a DateTime-based name usable as a file name: '/' and ':' become '-', and spaces
         /// become '_'. Other characters that are invalid in file names are left unchanged.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string validateFileName(string p_strFileName)
         {
             try
@@ -3421,44 +3364,37 @@ namespace ReadingXMLContent
         }
 
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DisableMainForm()
         {
             objMainForm.Enabled = false;
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void enableMainForm()
         {
             objMainForm.Enabled = true;
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void resetRichTxtBox()
         {
             objMainForm.rtxtContentXml.Text = "";
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void appendNewLine()
         {
             objMainForm.rtxtContentXml.AppendText(Environment.NewLine);
             objMainForm.rtxtContentXml.SelectionBullet = false;
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void appendTabSpace()
         {
             objMainForm.rtxtContentXml.AppendText("    ");
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void appendWhiteSpace()
         {
             objMainForm.rtxtContentXml.AppendText(" ");
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void removeBullet()
         {
             objMainForm.rtxtContentXml.SelectionBullet = false;
@@ -3467,7 +3403,6 @@ namespace ReadingXMLContent
         /// <summary>
         /// The marker always reads "Page 1"; no page number is passed in.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void addPageMarkToRTB()
         {
             objMainForm.rtxtContentXml.AppendText(Environment.NewLine);
@@ -3479,14 +3414,12 @@ namespace ReadingXMLContent
         /// Disables the .docx output option and selects RTF instead, so a save cannot be started
         /// with no format chosen.
         /// </summary>
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void disableDocxRbtn()
         {
             objMainForm.rbtnDocxFile.Enabled = false;
             objMainForm.rbtnRtfFile.Checked = true;
         }
 
-        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void enableDocxRbtn()
         {
             objMainForm.rbtnDocxFile.Enabled = true;

@@ -9,7 +9,6 @@ namespace ReadingXMLContent.Properties {
     ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
 
         public static Settings Default {
-            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
                 return defaultInstance;
             }
