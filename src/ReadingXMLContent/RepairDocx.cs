@@ -53,7 +53,6 @@ namespace ReadingXMLContent
         public PrinoVex.Zip.ZipFile file;
         public RtfDocument objRtfDoc;
         public RtfTextFormat objRtfFormat;
-        private StopDisplayInRTB ac;
         
 
         ZipOutputStream zOutputStrm;
@@ -71,11 +70,7 @@ namespace ReadingXMLContent
         public byte[] picBuffer;
 
         //Event Handlers.
-        public event StopDisplayInRTB m_evtStopDisplayInRTB
-        {
-            add { ac = (StopDisplayInRTB)Delegate.Combine(ac, value); }
-            remove { ac = (StopDisplayInRTB)Delegate.Remove(ac, value); }
-        }
+        public event StopDisplayInRTB m_evtStopDisplayInRTB;
         
 
 
@@ -1930,8 +1925,8 @@ namespace ReadingXMLContent
         /// <summary>
         /// Streams word/document.xml into the preview box, one call per paragraph break, tab, image
         /// and text node. Run properties persist until the next w:p or w:rPr resets them. Every
-        /// check of ac lets the preview end quietly once all StopDisplayInRTB handlers are removed.
-        /// All UI changes go through Invoke because this runs on the worker.
+        /// check of m_evtStopDisplayInRTB lets the preview end quietly once all its handlers are
+        /// removed. All UI changes go through Invoke because this runs on the worker.
         /// </summary>
         public void DisplayTextInRichTxtBox()
         {
@@ -1960,10 +1955,9 @@ namespace ReadingXMLContent
                 {
                     while (xmltxtRdr.Read())
                     {
-                        // ac is the combined StopDisplayInRTB handler. When it is null, no one is
-                        // subscribed, and the reader is closed before returning so the file is not
-                        // held open.
-                        if (ac == null)
+                        // When m_evtStopDisplayInRTB is null, no one is subscribed, and the reader
+                        // is closed before returning so the file is not held open.
+                        if (m_evtStopDisplayInRTB == null)
                         {
                             xmltxtRdr.Close();
                             return;
@@ -1984,7 +1978,7 @@ namespace ReadingXMLContent
                                 strTextStyle = null;
                                 objMainForm.Invoke(new AppendNewLine(appendNewLine));
                             }
-                            if (ac == null)
+                            if (m_evtStopDisplayInRTB == null)
                             {
                                 xmltxtRdr.Close();
                                 return;
@@ -1997,7 +1991,7 @@ namespace ReadingXMLContent
                                 strFontName = null;
                                 strUnderline = null;
                             }
-                            if (ac == null)
+                            if (m_evtStopDisplayInRTB == null)
                             {
                                 xmltxtRdr.Close();
                                 return;
@@ -2006,7 +2000,7 @@ namespace ReadingXMLContent
                             {
                                 objMainForm.Invoke(new AppendTabSpace(appendTabSpace));
                             }
-                            if (ac == null)
+                            if (m_evtStopDisplayInRTB == null)
                             {
                                 xmltxtRdr.Close();
                                 return;
@@ -2020,7 +2014,7 @@ namespace ReadingXMLContent
                                     strTextStyle = xmltxtRdr.GetAttribute("w:val");
                                 }
                             }
-                            if (ac == null)
+                            if (m_evtStopDisplayInRTB == null)
                             {
                                 xmltxtRdr.Close();
                                 return;
@@ -2039,7 +2033,7 @@ namespace ReadingXMLContent
                                     strFontName = xmltxtRdr.GetAttribute("w:ascii");
                                 }
                             }
-                            if (ac == null)
+                            if (m_evtStopDisplayInRTB == null)
                             {
                                 xmltxtRdr.Close();
                                 return;
@@ -2072,7 +2066,7 @@ namespace ReadingXMLContent
                                     strUnderline = xmltxtRdr.GetAttribute("w:val");
                                 }
                             }
-                            if (ac == null)
+                            if (m_evtStopDisplayInRTB == null)
                             {
                                 xmltxtRdr.Close();
                                 return;
@@ -2116,7 +2110,7 @@ namespace ReadingXMLContent
                                 }
                             }
 
-                            if (ac == null)
+                            if (m_evtStopDisplayInRTB == null)
                             {
                                 xmltxtRdr.Close();
                                 return;
@@ -2131,13 +2125,13 @@ namespace ReadingXMLContent
                                 }
                             }
 
-                            if (ac == null)
+                            if (m_evtStopDisplayInRTB == null)
                             {
                                 xmltxtRdr.Close();
                                 return;
                             }
                         }
-                        if (ac == null)
+                        if (m_evtStopDisplayInRTB == null)
                         {
                             xmltxtRdr.Close();
                             return;
