@@ -21,11 +21,11 @@ namespace PrinoVex.Zip
 			FileEntries = new ListDictionary();
 		}
 
-		public ZipFile.OnFileRead FileRead;
-		public ZipFile.OnPercentCompleted PercentDone;
-		public ZipFile.OnFileCorrupt FileCorrupt;
+		public OnFileRead FileRead;
+		public OnPercentCompleted PercentDone;
+		public OnFileCorrupt FileCorrupt;
 
-		public ZipFile.OnCompletion Completed;
+		public OnCompletion Completed;
 
 		public static ILog m_objLogFile = LogManager.GetLogger("ZipFile class");
 
@@ -66,7 +66,7 @@ namespace PrinoVex.Zip
 
 					for (int iCount = outBufferLength - 1; iCount > 0; iCount--)
 					{
-						if (outBuffer[iCount] == 62)
+						if (outBuffer[iCount] == '>')
 							break;
 						outBuffer[iCount] = 0;
 					}
@@ -171,7 +171,7 @@ namespace PrinoVex.Zip
 		{
 
 			IsCorrupted = true;
-			while (zipFile.Position + 4 < zipFile.Length && firstByte != 33639248)
+			while (zipFile.Position + 4 < zipFile.Length && firstByte != 0x02014b50)
 			{
 				zipFile.Seek(-3, SeekOrigin.Current);
 				firstByte = zipFileReader.ReadInt32();
@@ -184,9 +184,8 @@ namespace PrinoVex.Zip
 				}
 
 			}
-			filePosition = zipFile.Position;
-			filePosition = filePosition - 4;
-			if (zipFile.Position + 4 < zipFile.Length && firstByte == 33639248)
+			filePosition = zipFile.Position - 4;
+			if (zipFile.Position + 4 < zipFile.Length && firstByte == 0x02014b50)
 				zipFile.Seek(-4, SeekOrigin.Current);
 
 		}
@@ -259,10 +258,10 @@ namespace PrinoVex.Zip
 				{
 					int hdrEntry = zipFileReader.ReadInt32();
 					zipFile.Seek(-4, SeekOrigin.Current);
-					while ((hdrEntry != 33639248) && zipFile.Position + 4 < zipFile.Length)
+					while ((hdrEntry != 0x02014b50) && zipFile.Position + 4 < zipFile.Length)
 					{
 						hdrEntry = zipFileReader.ReadInt32();
-						if (hdrEntry == 67324752)
+						if (hdrEntry == 0x04034b50)
 						{
 							if (currentOffSet != 0)
 							{
@@ -296,7 +295,7 @@ namespace PrinoVex.Zip
 						}
 					}
 
-					if (hdrEntry == 33639248)
+					if (hdrEntry == 0x02014b50)
 					{
 						if (currentOffSet != 0)
 						{
@@ -347,10 +346,8 @@ namespace PrinoVex.Zip
 		private ZipCentralHeader readCentralHeader(FileStream zipFile, BinaryReader zipFileReader)
 		{
 			ZipCentralHeader zipCentral = null;
-			int signature = 0;
-
-			signature = zipFileReader.ReadInt32();
-			if (signature == 33639248)
+			int signature = zipFileReader.ReadInt32();
+			if (signature == 0x02014b50)
 			{
 				zipCentral = new ZipCentralHeader();
 
@@ -387,7 +384,7 @@ namespace PrinoVex.Zip
 
 			int signature = zipFileReader.ReadInt32();
 
-			if (signature == 67324752)
+			if (signature == 0x04034b50)
 			{
 				zipEntry = new ZipFileEntry();
 
@@ -410,12 +407,11 @@ namespace PrinoVex.Zip
 		private ZipFileEntry readZipFileEntry(FileStream zipFile, int Crc, int CompressedSize, int UncompressedSize)
 		{
 			ZipFileEntry zipEntry = null;
-			BinaryReader zipFileReader = null;
-			zipFileReader = new BinaryReader(zipFile);
+			BinaryReader zipFileReader = new BinaryReader(zipFile);
 
 			int signature = zipFileReader.ReadInt32();
 
-			if (signature == 67324752)
+			if (signature == 0x04034b50)
 			{
 				zipEntry = new ZipFileEntry();
 
@@ -442,8 +438,7 @@ namespace PrinoVex.Zip
 		{
 			if (zipEntry.Header.ExtraFieldLength > 0)
 			{
-                int iExtraFieldLength = zipEntry.Header.ExtraFieldLength;
-                zipFileReader.ReadBytes(iExtraFieldLength);
+				zipFileReader.ReadBytes(zipEntry.Header.ExtraFieldLength);
 			}
 
 			try
@@ -455,7 +450,7 @@ namespace PrinoVex.Zip
 					int intCache = zipFileReader.ReadInt32();
 
 					int compressSize = 0;
-					if (intCache != 67324752 && intCache != 33639248)
+					if (intCache != 0x04034b50 && intCache != 0x02014b50)
 					{
 						do
 						{
@@ -469,12 +464,11 @@ namespace PrinoVex.Zip
 								compressSize += (int)(zipFile.Length - zipFile.Position);
 								break;
 							}
-						} while (intCache != 67324752 && intCache != 33639248);
+						} while (intCache != 0x04034b50 && intCache != 0x02014b50);
 
 						//Recover compress Data Size to file entry
 						zipFile.Seek(filePos, SeekOrigin.Begin);
 
-						zipEntry.FileData = new Byte[compressSize];
 						zipEntry.FileData = zipFileReader.ReadBytes(compressSize);
 					}
 					else
@@ -501,8 +495,7 @@ namespace PrinoVex.Zip
 		//Inits the file name;
 		private void initZipFileName(ZipFileEntry zipEntry, int fileLength, BinaryReader zipFileReader)
 		{
-			Byte[] nameBuffer = new Byte[fileLength];
-			nameBuffer = zipFileReader.ReadBytes(fileLength);
+			Byte[] nameBuffer = zipFileReader.ReadBytes(fileLength);
 
 			zipEntry.FileName = Encoding.UTF8.GetString(nameBuffer);
 		}
@@ -630,7 +623,7 @@ namespace PrinoVex.Zip
 
 			int signature = zipFileReader.ReadInt32();
 
-			if (signature == 67324752)
+			if (signature == 0x04034b50)
 			{
 				int filenamelength = 0;
 				zipEntry = new ZipFileEntry();
@@ -653,12 +646,11 @@ namespace PrinoVex.Zip
 		private ZipFileEntry readZipFileEntryAndWrite(FileStream zipFile, int Crc, int CompressedSize, int UncompressedSize)
 		{
 			ZipFileEntry zipEntry = null;
-			BinaryReader zipFileReader = null;
-			zipFileReader = new BinaryReader(zipFile);
+			BinaryReader zipFileReader = new BinaryReader(zipFile);
 
 			int signature = zipFileReader.ReadInt32();
 
-			if (signature == 67324752)
+			if (signature == 0x04034b50)
 			{
 				zipEntry = new ZipFileEntry();
 
@@ -690,8 +682,7 @@ namespace PrinoVex.Zip
 			{
 				while (curpos < compressSize)
 				{
-					Byte[] dataBuffer = new Byte[size];
-					dataBuffer = zipFileReader.ReadBytes(size);
+					Byte[] dataBuffer = zipFileReader.ReadBytes(size);
 					zipWriter.Write(dataBuffer);
 					curpos += size;
 					if (curpos + size > compressSize)
@@ -707,8 +698,7 @@ namespace PrinoVex.Zip
 
 		private void initZipFileNameAndWrite(ZipFileEntry zipEntry, int fileLength, BinaryReader zipFileReader, BinaryWriter zipWriter)
 		{
-			Byte[] nameBuffer = new Byte[fileLength];
-			nameBuffer = zipFileReader.ReadBytes(fileLength);
+			Byte[] nameBuffer = zipFileReader.ReadBytes(fileLength);
 			zipEntry.FileName = Encoding.UTF8.GetString(nameBuffer);
 			zipWriter.Write(nameBuffer);
 		}
