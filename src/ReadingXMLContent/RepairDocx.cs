@@ -200,14 +200,14 @@ namespace ReadingXMLContent
                     // contains a dot is therefore written as a file.
                     if (fileEntry.FileName.Contains("/"))
                     {
-                        string strMyPath = tempFilePath;
-                        string[] strSubVal = fileEntry.FileName.Split('/');
-                        foreach (string SubSubVal in strSubVal)
+                        string strFolderPath = tempFilePath;
+                        string[] strNameParts = fileEntry.FileName.Split('/');
+                        foreach (string strNamePart in strNameParts)
                         {
 
-                            if (SubSubVal.Contains("."))
+                            if (strNamePart.Contains("."))
                             {
-                                string strOutFile = Path.Combine(strMyPath, SubSubVal);
+                                string strOutFile = Path.Combine(strFolderPath, strNamePart);
                                 if (IsPathInsideFolder(tempFilePath, strOutFile))
                                 {
                                     byte[] fileContents = null;
@@ -222,17 +222,17 @@ namespace ReadingXMLContent
                                     fs.Close();
                                 }
                             }
-                            else if (SubSubVal != "")
+                            else if (strNamePart != "")
                             {
-                                strMyPath = Path.Combine(strMyPath, SubSubVal);
+                                strFolderPath = Path.Combine(strFolderPath, strNamePart);
                                 // Once a folder segment resolves outside temp, the rest of that
                                 // entry's name is abandoned and nothing more is created for it.
-                                if (!IsPathInsideFolder(tempFilePath, strMyPath))
+                                if (!IsPathInsideFolder(tempFilePath, strFolderPath))
                                 {
                                     break;
                                 }
-                                DirectoryInfo objInBett = new DirectoryInfo(strMyPath);
-                                objInBett.Create();
+                                DirectoryInfo objSubDir = new DirectoryInfo(strFolderPath);
+                                objSubDir.Create();
                             }
                         }
                     }
@@ -353,7 +353,7 @@ namespace ReadingXMLContent
         {
             try
             {
-                string strAllignContent = null;
+                string strPartName = null;
                 foreach (FileInfo fileInfo in objDir.GetFiles())
                 {
                     // The image test looks for the text anywhere in the name, so "png" inside a
@@ -381,66 +381,66 @@ namespace ReadingXMLContent
                             // getFileEntry keeps the leading slash. For example,
                             // "<startup>\temp\word\styles.xml" becomes "/word/styles.xml", which
                             // is the form PartName uses.
-                            strAllignContent = getFileEntry(fileInfo.FullName);
+                            strPartName = getFileEntry(fileInfo.FullName);
                             objManifestWriter.WriteStartElement("Override");
-                            objManifestWriter.WriteAttributeString("PartName", strAllignContent);
+                            objManifestWriter.WriteAttributeString("PartName", strPartName);
                             // These are case-sensitive substring tests, not exact matches.
                             // "webSettings.xml" does not contain "settings.xml", as its 'S' is upper
                             // case. A part that matches none of them gets an Override with no
                             // ContentType.
-                            if (strAllignContent.Contains("document.xml"))
+                            if (strPartName.Contains("document.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml");
                             }
-                            if (strAllignContent.Contains("styles.xml"))
+                            if (strPartName.Contains("styles.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.styles+xml");
                             }
-                            if (strAllignContent.Contains("app.xml"))
+                            if (strPartName.Contains("app.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.extended-properties+xml");
                             }
-                            if (strAllignContent.Contains("core.xml"))
+                            if (strPartName.Contains("core.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-package.core-properties+xml");
                             }
-                            if (strAllignContent.Contains("settings.xml"))
+                            if (strPartName.Contains("settings.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.settings+xml");
                             }
-                            if (strAllignContent.Contains("fontTable.xml"))
+                            if (strPartName.Contains("fontTable.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.fontTable+xml");
                             }
-                            if (strAllignContent.Contains("webSettings.xml"))
+                            if (strPartName.Contains("webSettings.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.webSettings+xml");
                             }
-                            if (strAllignContent.Contains("theme1.xml"))
+                            if (strPartName.Contains("theme1.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.theme+xml");
                             }
-                            if (strAllignContent.Contains("numbering.xml"))
+                            if (strPartName.Contains("numbering.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.numbering+xml");
                             }
-                            if (strAllignContent.Contains("footnotes.xml"))
+                            if (strPartName.Contains("footnotes.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.footnotes+xml");
                             }
-                            if (strAllignContent.Contains("endnotes.xml"))
+                            if (strPartName.Contains("endnotes.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.endnotes+xml");
                             }
-                            if (strAllignContent.Contains("itemProps1.xml"))
+                            if (strPartName.Contains("itemProps1.xml"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.customXmlProperties+xml");
                             }
-                            if (strAllignContent.Contains("header"))
+                            if (strPartName.Contains("header"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.header+xml");
                             }
-                            if (strAllignContent.Contains("footer"))
+                            if (strPartName.Contains("footer"))
                             {
                                 objManifestWriter.WriteAttributeString("ContentType", "application/vnd.openxmlformats-officedocument.wordprocessingml.footer+xml");
                             }
@@ -503,32 +503,32 @@ namespace ReadingXMLContent
         /// </summary>
         private string getMediaTypeValue(string p_strFullPathVal)
         {
-            string m_strMediaTypeVal = null;
+            string strMediaTypeVal = null;
             try
             {
                 if (p_strFullPathVal.Contains(".xml"))
                 {
-                    m_strMediaTypeVal = "text/xml";
+                    strMediaTypeVal = "text/xml";
                 }
                 if (p_strFullPathVal.Contains(".gif"))
                 {
-                    m_strMediaTypeVal = "image/gif";
+                    strMediaTypeVal = "image/gif";
                 }
 
                 if (p_strFullPathVal.Equals("Configurations2/"))
                 {
-                    m_strMediaTypeVal = "application/vnd.sun.xml.ui.configuration";
+                    strMediaTypeVal = "application/vnd.sun.xml.ui.configuration";
                 }
                 if (p_strFullPathVal.Contains("Configurations2") || p_strFullPathVal.Contains("Thumbnails"))
                 {
-                    m_strMediaTypeVal = "";
+                    strMediaTypeVal = "";
                 }
             }
             catch (Exception ex)
             {
                 m_objLogFile.Error("RecoverOdt class getMediaTypeValue() : " + ex.Message);
             }
-            return m_strMediaTypeVal;
+            return strMediaTypeVal;
         }
 
         /// <summary>
@@ -1204,7 +1204,7 @@ namespace ReadingXMLContent
                                 objrdr.Close();
                                 StringReader objStrRdr = new StringReader(strData);
                                 System.Xml.XmlTextReader xmltxtRdr = new XmlTextReader(objStrRdr);
-                                (p_objDoc.Content.Application.ActiveWindow.ActivePane.View).SeekView = Microsoft.Office.Interop.Word.WdSeekView.wdSeekCurrentPageHeader;
+                                p_objDoc.Content.Application.ActiveWindow.ActivePane.View.SeekView = Microsoft.Office.Interop.Word.WdSeekView.wdSeekCurrentPageHeader;
                                 try
                                 {
                                     while (xmltxtRdr.Read())
@@ -1223,24 +1223,24 @@ namespace ReadingXMLContent
                                                     // before halving, so integer division drops the
                                                     // half: "23" gives 11, "24" gives 12.
                                                     fSize = ((int)fSize) / 2;
-                                                    (p_objDoc.Content.Application.Selection.Font).Size = fSize;
+                                                    p_objDoc.Content.Application.Selection.Font.Size = fSize;
                                                 }
 
                                             }
                                             if (xmltxtRdr.Name == "w:b")
                                             {
-                                                (p_objDoc.Content.Application.Selection.Font).Bold = 1;
+                                                p_objDoc.Content.Application.Selection.Font.Bold = 1;
                                             }
                                             if (xmltxtRdr.Name == "w:i")
                                             {
-                                                (p_objDoc.Content.Application.Selection.Font).Italic = 1;
+                                                p_objDoc.Content.Application.Selection.Font.Italic = 1;
                                             }
                                             if (xmltxtRdr.Name == "w:u")
                                             {
                                                 if (xmltxtRdr.HasAttributes)
                                                 {
                                                     string strVal = xmltxtRdr.GetAttribute("w:val");
-                                                    (p_objDoc.Content.Application.Selection.Font).Underline = strVal == "none" ? Microsoft.Office.Interop.Word.WdUnderline.wdUnderlineNone : Microsoft.Office.Interop.Word.WdUnderline.wdUnderlineSingle;
+                                                    p_objDoc.Content.Application.Selection.Font.Underline = strVal == "none" ? Microsoft.Office.Interop.Word.WdUnderline.wdUnderlineNone : Microsoft.Office.Interop.Word.WdUnderline.wdUnderlineSingle;
                                                 }
                                             }
                                             if (xmltxtRdr.Name == "w:rFonts")
@@ -1248,7 +1248,7 @@ namespace ReadingXMLContent
                                                 if (xmltxtRdr.HasAttributes)
                                                 {
                                                     string strVal = xmltxtRdr.GetAttribute("w:ascii");
-                                                    (p_objDoc.Content.Application.Selection.Font).Name = strVal;
+                                                    p_objDoc.Content.Application.Selection.Font.Name = strVal;
                                                 }
                                             }
                                             // Text nodes are typed as they are read, so formatting
@@ -1256,7 +1256,7 @@ namespace ReadingXMLContent
                                             // the text in the part.
                                             if (xmltxtRdr.Name == "w:t" || type == System.Xml.XmlNodeType.Text)
                                             {
-                                                (p_objDoc.Content.Application.Selection).TypeText(xmltxtRdr.Value);
+                                                p_objDoc.Content.Application.Selection.TypeText(xmltxtRdr.Value);
                                             }
                                         }
                                     }
@@ -1268,7 +1268,7 @@ namespace ReadingXMLContent
                                     objStrRdr.Close();
                                     m_objLogFile.Error("RepairDocx class ReadHeaderFileForDocx" + ex.Message);
                                 }
-                                (p_objDoc.Content.Application.ActiveWindow.ActivePane.View).SeekView = Microsoft.Office.Interop.Word.WdSeekView.wdSeekMainDocument;
+                                p_objDoc.Content.Application.ActiveWindow.ActivePane.View.SeekView = Microsoft.Office.Interop.Word.WdSeekView.wdSeekMainDocument;
                             }
                         }
                     }
@@ -1324,9 +1324,7 @@ namespace ReadingXMLContent
         /// </summary>
         private object GetStyle(string p_strStyle)
         {
-            string temp1;
-            temp1 = p_strStyle;
-            switch (temp1)
+            switch (p_strStyle)
             {
                 case "Heading1":
                     {
@@ -1596,7 +1594,6 @@ namespace ReadingXMLContent
         {
             try
             {
-                int k;
                 int start = 0;
                 string s = null;
                 // The stack is static, so every instance shares it. Clearing it here keeps tags
@@ -1626,11 +1623,11 @@ namespace ReadingXMLContent
 
                             if (strData[0].Contains(">"))
                             {
-                                elemCompare = strData[0].ToString();
+                                elemCompare = strData[0];
                             }
                             else
                             {
-                                elemCompare = strData[0].ToString() + ">";
+                                elemCompare = strData[0] + ">";
                             }
                             // Removing every '/' turns "</w:p>" into "<w:p>", so it can be
                             // compared with the stored opening form.
@@ -1646,14 +1643,12 @@ namespace ReadingXMLContent
                                 // "<a><b></b></a>". i is set to the '>' of the inserted tag, so
                                 // the next pass starts again at "</a>", which now matches "<a>"
                                 // and pops it.
-                                string temp = null;
-                                temp = elem;
-                                temp = temp.Insert(1, "/");
-                                xmlDataToreplace = xmlDataToreplace.Insert(start, temp);
-                                // temp.Length - 1 puts i on the last character of the inserted
-                                // tag. The loop increment then moves to the original closing tag
-                                // so it is checked again against the new top.
-                                i = start + (temp.Length - 1);
+                                string strClosingTag = elem.Insert(1, "/");
+                                xmlDataToreplace = xmlDataToreplace.Insert(start, strClosingTag);
+                                // strClosingTag.Length - 1 puts i on the last character of the
+                                // inserted tag. The loop increment then moves to the original
+                                // closing tag so it is checked again against the new top.
+                                i = start + (strClosingTag.Length - 1);
                                 objElementStack.Pop();
                             }
                         }
@@ -1662,16 +1657,15 @@ namespace ReadingXMLContent
                             string element = "";
                             if (strData[0].Contains(">"))
                             {
-                                element = strData[0].ToString();
+                                element = strData[0];
                             }
                             else
                             {
-                                element = strData[0].ToString() + ">";
+                                element = strData[0] + ">";
                             }
                             objElementStack.Push(element);
                         }
                     }
-                    k = i;
                 }
             }
             catch (Exception ex)
@@ -1794,12 +1788,12 @@ namespace ReadingXMLContent
                 string strListName = null;
 
                 string strFobreatFontSize = null;
-                string strFobfontSize = null;
-                string strFobfontWeight = null;
-                string strFobfontStyle = null;
+                string strFoFontSize = null;
+                string strFoFontWeight = null;
+                string strFoFontStyle = null;
                 string strStyleFontName = null;
-                string strFobTextAlign = null;
-                string strTestUnderlin = null;
+                string strFoTextAlign = null;
+                string strTextUnderline = null;
                 string strFoHorzPosition = null;
                 string strListStyleName = null;
                 string strListStyle = null;
@@ -1825,17 +1819,17 @@ namespace ReadingXMLContent
                             strListStyleName = "";
                         }
                         strFobreatFontSize = "";
-                        strFobfontSize = "";
-                        strFobfontWeight = "";
-                        strFobfontStyle = "";
+                        strFoFontSize = "";
+                        strFoFontWeight = "";
+                        strFoFontStyle = "";
                         strStyleFontName = "";
-                        strFobTextAlign = "";
-                        strTestUnderlin = "";
+                        strFoTextAlign = "";
+                        strTextUnderline = "";
                         strFoHorzPosition = "";
                     }
                     if (xmltxtRdr.Name == "style:style" && type == System.Xml.XmlNodeType.EndElement)
                     {
-                        StyleFont objStlFnt = new StyleFont(strFobreatFontSize, strFobfontSize, strFobfontWeight, strFobfontStyle, strStyleFontName, strFobTextAlign, strTestUnderlin, strFoHorzPosition, strListStyleName);
+                        StyleFont objStlFnt = new StyleFont(strFobreatFontSize, strFoFontSize, strFoFontWeight, strFoFontStyle, strStyleFontName, strFoTextAlign, strTextUnderline, strFoHorzPosition, strListStyleName);
                         // A repeated style name makes Add throw, which ends the whole scan and
                         // leaves later styles out.
                         objHashStyleFont.Add(strStyleName, objStlFnt);
@@ -1851,12 +1845,12 @@ namespace ReadingXMLContent
                                 {
                                     case "fo:text-align":
                                         {
-                                            strFobTextAlign = xmltxtRdr.Value;
+                                            strFoTextAlign = xmltxtRdr.Value;
                                             break;
                                         }
                                     case "fo:font-size":
                                         {
-                                            strFobfontSize = xmltxtRdr.Value;
+                                            strFoFontSize = xmltxtRdr.Value;
                                             break;
                                         }
                                     case "style:font-name":
@@ -1866,17 +1860,17 @@ namespace ReadingXMLContent
                                         }
                                     case "fo:font-style":
                                         {
-                                            strFobfontStyle = xmltxtRdr.Value;
+                                            strFoFontStyle = xmltxtRdr.Value;
                                             break;
                                         }
                                     case "fo:font-weight":
                                         {
-                                            strFobfontWeight = xmltxtRdr.Value;
+                                            strFoFontWeight = xmltxtRdr.Value;
                                             break;
                                         }
                                     case "style:text-underline-style":
                                         {
-                                            strTestUnderlin = xmltxtRdr.Value;
+                                            strTextUnderline = xmltxtRdr.Value;
                                             break;
                                         }
                                     case "style:horizontal-pos":
@@ -2185,25 +2179,25 @@ namespace ReadingXMLContent
         /// </summary>
         public string splitImageName(string p_strImageName)
         {
-            string m_strImageName = null;
+            string strImageName = null;
             try
             {
                 string[] imgName = p_strImageName.Split('.');
-                m_strImageName = imgName[1];
-                if (m_strImageName.Equals("jpg", StringComparison.OrdinalIgnoreCase))
+                strImageName = imgName[1];
+                if (strImageName.Equals("jpg", StringComparison.OrdinalIgnoreCase))
                 {
-                    m_strImageName = "jpeg";
+                    strImageName = "jpeg";
                 }
-                if (m_strImageName.Equals("bmp", StringComparison.OrdinalIgnoreCase))
+                if (strImageName.Equals("bmp", StringComparison.OrdinalIgnoreCase))
                 {
-                    m_strImageName = "png";
+                    strImageName = "png";
                 }
             }
             catch (Exception ex)
             {
                 m_objLogFile.Error("RecoverOdt class splitImageName() : " + ex.Message);
             }
-            return m_strImageName;
+            return strImageName;
         }
 
         /// <summary>
